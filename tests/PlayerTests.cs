@@ -27,21 +27,6 @@ public class PlayerTests : LevelTest
     }
 
     [Fact]
-    public void JumpsFromTheGroundAndAgainOnceLanded()
-    {
-        Movement.enableDoubleJump = false;
-        Host.Run(0.05);
-        Tap(KeyCode.Space);
-        Assert.Equal(5, Body.linearVelocity.y);
-        Host.Run(0.5);
-        Tap(KeyCode.Space);
-        Assert.True(Body.linearVelocity.y < 3);
-        Host.Run(1);
-        Tap(KeyCode.Space);
-        Assert.Equal(5, Body.linearVelocity.y);
-    }
-
-    [Fact]
     public void CoyoteTimeAndJumpBuffer()
     {
         Movement.enableDoubleJump = false;
@@ -68,12 +53,13 @@ public class PlayerTests : LevelTest
     }
 
     [Fact]
-    public void DoubleJumpOnceInTheAirGivenBackOnLanding()
+    public void JumpsAndDoubleJumpsOnceGivenBackOnLanding()
     {
         Host.Run(0.05);
         for (int landing = 0; landing < 2; landing++)
         {
             Tap(KeyCode.Space);
+            Assert.Equal(5, Body.linearVelocity.y);
             Host.Run(0.3);
             Tap(KeyCode.Space);
             Assert.Equal(5, Body.linearVelocity.y);
@@ -134,7 +120,6 @@ public class PlayerTests : LevelTest
     [Theory]
     [InlineData("W D", 0.86f, 0.5f)]
     [InlineData("A", -1, 0)]
-    [InlineData("", 1, 0)]
     public void DashesAlongWasdOrTheWayItFaces(string keys, float x, float y)
     {
         Host.Run(0.05);

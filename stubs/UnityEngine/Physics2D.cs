@@ -146,7 +146,11 @@ namespace UnityEngine
                 body.linearVelocity += gravity * body.gravityScale * step;
                 body.transform.position += (Vector3)(body.linearVelocity * step);
                 Collider2D own = body.GetComponent<Collider2D>();
-                foreach (Collider2D other in colliders.Where(c => own != null && !own.isTrigger && !c.isTrigger && c.attachedRigidbody == null))
+                if (own == null || own.isTrigger)
+                {
+                    continue;
+                }
+                foreach (Collider2D other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
                 {
                     PushOut(body, own.bounds, other.bounds);
                 }
