@@ -70,13 +70,19 @@ public class PlayerTests : LevelTest
         }
     }
 
-    [Fact]
-    public void SlidesDownTheWallAndJumpsOffIt()
+    // In the air beside the wall's face, holding toward it
+    void SlideOnTheWall()
     {
         Host.Run(0.05);
         Place(-6.9f, 2.5f);
         Host.Press(KeyCode.A);
         Host.Run(0.1);
+    }
+
+    [Fact]
+    public void SlidesDownTheWallAndJumpsOffIt()
+    {
+        SlideOnTheWall();
         Assert.Equal(-2, Body.linearVelocity.y);
         Host.Release(KeyCode.A);
         Host.Run(0.002);
@@ -89,10 +95,7 @@ public class PlayerTests : LevelTest
     [Fact]
     public void InputTowardTheWallIgnoredJustAfterAWallJump()
     {
-        Host.Run(0.05);
-        Place(-6.9f, 2.5f);
-        Host.Press(KeyCode.A);
-        Host.Run(0.1);
+        SlideOnTheWall();
         Tap(KeyCode.Space);
         Assert.Equal(new Vector2(-7, 5), Body.linearVelocity);
         Host.Frame();
