@@ -106,7 +106,7 @@ namespace UnityEngine
             {
                 RenderTexture source = new RenderTexture();
                 RenderTexture.active = source;
-                camera.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send("OnRenderImage", source, null));
+                camera.gameObject.Send("OnRenderImage", source, null);
             }
             foreach (var destroy in destroys.Where(d => d.time <= Time.time).ToList())
             {
@@ -142,7 +142,7 @@ namespace UnityEngine
         {
             gizmos.Clear();
             Components<MonoBehaviour>().ForEach(b => b.Send("OnDrawGizmos"));
-            selected.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send("OnDrawGizmosSelected"));
+            selected.Send("OnDrawGizmosSelected");
         }
     }
 }

@@ -61,6 +61,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) => this.tag == tag;
         public static GameObject FindGameObjectWithTag(string tag) => Host.scene.FirstOrDefault(g => g.CompareTag(tag));
 
+        // Calls a message method on each of its behaviours
+        internal void Send(string message, params object[] args) => components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send(message, args));
+
         // Copies the object with its components and children into the scene
         internal GameObject Copy(Transform parent)
         {

@@ -214,11 +214,7 @@ namespace UnityEngine
         {
             foreach ((Collider2D self, Collider2D other) in new[] { (a, b), (b, a) })
             {
-                object about = message == "OnTriggerEnter2D" ? other : new Collision2D { collider = other };
-                foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                {
-                    behaviour.Send(message, about);
-                }
+                self.gameObject.Send(message, message == "OnTriggerEnter2D" ? other : new Collision2D { collider = other });
             }
         }
     }
