@@ -60,12 +60,27 @@ public class PlayerTests : LevelTest
         {
             Tap(KeyCode.Space);
             Assert.Equal(5, Body.linearVelocity.y);
-            Host.Run(0.3);
+            // Still within coyoteTime of the jump: this is the double jump, and no third jump follows
+            Host.Run(0.1);
             Tap(KeyCode.Space);
             Assert.Equal(5, Body.linearVelocity.y);
             Host.Run(0.3);
             Tap(KeyCode.Space);
             Assert.True(Body.linearVelocity.y < 3);
+            Host.Run(2);
+        }
+    }
+
+    [Fact]
+    public void EachJumpPressGetsTheWholeBuffer()
+    {
+        // Twelve jumps in a row at 50 frames a second
+        Host.Run(0.05);
+        Application.targetFrameRate = 50;
+        for (int jump = 0; jump < 12; jump++)
+        {
+            Tap(KeyCode.Space);
+            Assert.Equal(5, Body.linearVelocity.y);
             Host.Run(2);
         }
     }
@@ -97,11 +112,22 @@ public class PlayerTests : LevelTest
     {
         SlideOnTheWall();
         Tap(KeyCode.Space);
-        Assert.Equal(new Vector2(-7, 5), Body.linearVelocity);
+        Assert.Equal(new Vector2(7, 5), Body.linearVelocity);
         Host.Frame();
-        Assert.NotEqual(-10, Body.linearVelocity.x);
+        Assert.True(Body.linearVelocity.x > 6);
         Host.Run(0.2);
         Assert.Equal(-10, Body.linearVelocity.x);
+    }
+
+    [Fact]
+    public void OnTheGroundBesideTheWallAJumpIsANormalJump()
+    {
+        Host.Run(0.05);
+        Place(-6.9f, 0.5f);
+        Host.Press(KeyCode.A);
+        Host.Run(0.1);
+        Tap(KeyCode.Space);
+        Assert.Equal(new Vector2(-10, 5), Body.linearVelocity);
     }
 
     [Fact]

@@ -183,6 +183,7 @@ public class PlayerMovement : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Space))
         {
             jumpBuffered = true;
+            jumpBufferTime = 0.2f;  // Each press gets the whole buffer time
         }
 
         // Jump buffer timer: reduce the buffer time if not jumped yet
@@ -239,10 +240,11 @@ public class PlayerMovement : MonoBehaviour
         // Handle jumping: normal jump, wall jump, or double jump
         if (jumpBuffered)
         {
-            if (isWallSliding || wallCoyoteTimeCounter > 0)
+            if (!isGrounded && (isWallSliding || wallCoyoteTimeCounter > 0))
             {
-                // Wall jump (using coyote time for wall if recently left the wall)
-                rb.linearVelocity = new Vector2(moveInput * wallJumpForce, jumpForce);
+                // Wall jump (using coyote time for wall if recently left the wall), pushing away from the wall
+                currentSpeed = -wallDirection * wallJumpForce;
+                rb.linearVelocity = new Vector2(currentSpeed, jumpForce);
                 jumpBuffered = false;
                 isTouchingWall = false;  // Prevent immediate re-sticking to the same wall
                 wallCoyoteTimeCounter = 0; // Prevent reuse of coyote time after a wall jump
@@ -254,6 +256,7 @@ public class PlayerMovement : MonoBehaviour
                 rb.linearVelocity = new Vector2(rb.linearVelocity.x, jumpForce);
                 jumpBuffered = false;
                 isGrounded = false;
+                coyoteTimeCounter = 0; // Prevent a second normal jump within coyote time
             }
             else if (!isGrounded && enableDoubleJump && !hasDoubleJumped)
             {
