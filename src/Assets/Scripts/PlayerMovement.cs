@@ -43,7 +43,7 @@ public class PlayerMovement : MonoBehaviour
     private float cooldownTimer = 0f;
     private bool currentlyScanning=false;
 
-    private float tempScanVal = 0;
+    private float scanTimeLeft = 0;
 
     ScanEffectManager scanEffectManager;
 
@@ -65,9 +65,9 @@ public class PlayerMovement : MonoBehaviour
     {
         if (currentlyScanning)
         {
-            if ((tempScanVal -= Time.unscaledDeltaTime )<= 0)
+            if ((scanTimeLeft -= Time.unscaledDeltaTime )<= 0)
             {
-                tempScanVal = 0;
+                scanTimeLeft = 0;
                 EndScan();
             }
         }
@@ -78,7 +78,7 @@ public class PlayerMovement : MonoBehaviour
             HandleMovement();        // Handle player movement logic
         }
 
-        if(Input.GetButton("Scan") && !currentlyScanning && tempScanVal == 0)
+        if(Input.GetButton("Scan") && !currentlyScanning && scanTimeLeft == 0)
         {
             StartScan();
         }
@@ -113,7 +113,7 @@ public class PlayerMovement : MonoBehaviour
     void StartScan()
     {
         currentlyScanning = true;
-        tempScanVal = scanCooldown;
+        scanTimeLeft = scanCooldown;
         Time.timeScale = 0.2f;
         Time.fixedDeltaTime = Time.timeScale * 0.02f;
         if (scanEffectManager != null)
