@@ -362,9 +362,7 @@ public class PlayerMovement : MonoBehaviour
             isTouchingWall = true;
 
             // Detect wall direction
-            var contact = collision.collider;
-            var bounds = contact.bounds;
-            float wallCenterX = bounds.center.x; // Access the property via .center
+            float wallCenterX = collision.collider.bounds.center.x;
 
             wallDirection = (transform.position.x > wallCenterX) ? -1 : 1; // Left or right wall
         }
