@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J9 to J14: the katana, the enemy's lasers, the door and the light cone
+// The katana, the enemy's lasers, the door and the light cone
 public class CombatTests : LevelTest
 {
     [Fact]

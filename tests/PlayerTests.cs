@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J4 to J8: running, jumping, the wall, the dash and the scan
+// Running, jumping, the wall, the dash and the scan
 public class PlayerTests : LevelTest
 {
     PlayerMovement Movement => level.player.GetComponent<PlayerMovement>();

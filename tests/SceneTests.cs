@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
-// J1, J2, J3, J15, J16, J17: start-up, the camera and the scene view
+// Start-up, the camera and the scene view
 public class SceneTests : LevelTest
 {
     [Fact]
